@@ -108,19 +108,16 @@ public sealed class GameTests {
 		Assert.Equal(TextBasedData.HighestScoreLabelPrefix + 1, Text("Hi-Score"));
 	}
 
-	static float Angle(Vector3 a, Vector3 b) => MathF.Acos(Math.Clamp(N.Vector3.Dot(N.Vector3.Normalize(a), N.Vector3.Normalize(b)), -1, 1));
-
 	[Fact]
 	public void TheCameraTurnsPartOfTheWayTowardTheScaledBall() {
-		Player.Step("tap 260 400");
-		Player.Step("wait 0.5");
+		Player.Step("tap 272 400");
+		Player.Step("wait 1");
 		var (camera, ball) = (Camera.main.transform, Find("Ball").transform.position);
-		var aim = new Vector3(ball.x * 0.5f, ball.y * 0.5f) - camera.position;
-		var before = Angle(camera.rotation * new Vector3(0, 0, 1), aim);
+		var aim = Quaternion.LookRotation(new Vector3(ball.x * 0.5f, ball.y * 0.5f) - camera.position);
+		var expected = Quaternion.Slerp(camera.rotation, aim, 2 * Time.deltaTime);
 		Player.Step("");
-		// Slerp by focusSpeed * deltaTime covers that share of the angle.
-		Assert.Equal(before * (1 - 2 * Time.deltaTime), Angle(camera.rotation * new Vector3(0, 0, 1), aim), 4);
-		Assert.True(before > 0.01f);
+		Assert.True(((N.Quaternion)expected - camera.rotation).Length() < 1e-5f, $"expected {expected}, got {camera.rotation}");
+		Assert.True(((N.Quaternion)aim - camera.rotation).Length() > 0.01f);
 	}
 
 	[Fact]
