@@ -169,9 +169,7 @@ public sealed class RequireComponent : Attribute {
 
 public static class Time {
 	public static float deltaTime => 0.02f;
-	public static float time { get; private set; }
-
-	internal static void Advance() => time += deltaTime;
+	public static float time { get; internal set; }
 }
 
 /// <summary>
@@ -199,7 +197,7 @@ public static class Engine {
 			Object.Destroy(due.obj);
 		}
 		Input.Clear();
-		Time.Advance();
+		Time.time += Time.deltaTime;
 	}
 
 	// Destroys the whole scene, as loading another one does.
