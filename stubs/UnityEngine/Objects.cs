@@ -173,7 +173,7 @@ public static class Time {
 }
 
 /// <summary>
-/// What the engine's player loop does, for the host: it lays out objects, then starts play and runs frames.
+/// The engine's player loop, driven by the host once it has laid out the scene: play, frames and clearing.
 /// </summary>
 public static class Engine {
 	internal static readonly List<(Object obj, float time)> delayed = new();
