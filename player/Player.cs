@@ -55,9 +55,10 @@ internal static class Player {
 
 	static TextMesh Label(string name, string text, float x, float y, bool runOnce) {
 		var label = new GameObject(name, typeof(TextMesh));
-		label.GetComponent<TextMesh>().text = text;
+		var mesh = label.GetComponent<TextMesh>();
+		mesh.text = text;
 		Add<ViewportAnchor>(label, "viewportX", x, "viewportY", y, "depth", 10f, "runOnce", runOnce);
-		return label.GetComponent<TextMesh>();
+		return mesh;
 	}
 
 	// Sets a script's serialized fields by name, as the loader does.

@@ -24,9 +24,10 @@ public sealed class GameTests {
 	static void Near(Vector3 expected, Vector3 actual) => Assert.True(N.Vector3.Distance(expected, actual) < 0.001f, $"expected {expected}, got {actual}");
 
 	static void AssertTitleShown(bool shown) {
-		Assert.Equal(shown, Shown("Title") && Shown("Start"));
-		Assert.Equal(!shown, Shown("Score") && Shown("Hi-Score"));
-		Assert.False(Shown("Title") != Shown("Start") || Shown("Score") != Shown("Hi-Score"));
+		Assert.Equal(shown, Shown("Title"));
+		Assert.Equal(shown, Shown("Start"));
+		Assert.Equal(!shown, Shown("Score"));
+		Assert.Equal(!shown, Shown("Hi-Score"));
 	}
 
 	[Fact]
