@@ -36,8 +36,11 @@ internal sealed class ScoreManager : MonoBehaviour {
 		}
 		private set {
 			currentScore = value;
-			// The label refreshes on every set, including resets to 0.
-			ScoreLabel.text = TextBasedData.ScoreLabelPrefix + currentScore;
+			// The label refreshes on every set, including resets to 0. A manager created by Instance has
+			// no label.
+			if (ScoreLabel != null) {
+				ScoreLabel.text = TextBasedData.ScoreLabelPrefix + currentScore;
+			}
 		}
 	}
 	
@@ -47,7 +50,9 @@ internal sealed class ScoreManager : MonoBehaviour {
 		}
 		set {
 			highestScore = value;
-			HighestScoreLabel.text = TextBasedData.HighestScoreLabelPrefix + highestScore;
+			if (HighestScoreLabel != null) {
+				HighestScoreLabel.text = TextBasedData.HighestScoreLabelPrefix + highestScore;
+			}
 		}
 	}
 	
@@ -104,8 +109,12 @@ internal sealed class ScoreManager : MonoBehaviour {
 	}
 	
 	internal void ToggleScoreGUI(bool toggle) {
-		// Both labels must be assigned in the scene. A manager created by Instance has neither.
-		ScoreLabel.renderer.enabled = toggle;
-		HighestScoreLabel.renderer.enabled = toggle;
+		// A manager created by Instance has neither label, so it has nothing to show or hide.
+		if (ScoreLabel != null) {
+			ScoreLabel.renderer.enabled = toggle;
+		}
+		if (HighestScoreLabel != null) {
+			HighestScoreLabel.renderer.enabled = toggle;
+		}
 	}
 }

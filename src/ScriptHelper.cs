@@ -21,7 +21,7 @@ internal static class UtilityMethods {
 		aSource.clip = clip;
 		aSource.pitch = pitch;
 		aSource.Play();
-		// The object is removed after clip.length seconds.
-		GameObject.Destroy(tempGo, clip.length);
+		// The object is removed once the clip has played through at its pitch.
+		GameObject.Destroy(tempGo, clip.length / pitch);
 	}
 }

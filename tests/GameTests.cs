@@ -73,6 +73,15 @@ public sealed class GameTests {
 	}
 
 	[Fact]
+	public void WithNoScoreManagerInTheSceneInstanceMakesOneThatKeepsTheScore() {
+		Object.Destroy(Object.FindObjectOfType(typeof(ScoreManager)));
+		Player.Step("tap 240 400");
+		Assert.Equal(1, ScoreManager.Instance.CurrentScore);
+		Assert.Equal(1, ScoreManager.Instance.HighestScore);
+		Assert.True(Find("Bounce").audio.isPlaying);
+	}
+
+	[Fact]
 	public void TapsBesideTheBallChangeNothing() {
 		Player.Step("tap 240 10");
 		Assert.Contains("no InteractiveObject script found on the clicked object", log.ToString());
@@ -161,9 +170,12 @@ public sealed class GameTests {
 	[Fact]
 	public void ASoundObjectGoesOnceItsClipHasPlayed() {
 		Player.Step("tap 240 400");
-		Player.Step("wait 0.4");
+		// At a lower pitch the clip plays for longer.
+		var sound = Find("Bounce").audio;
+		var seconds = sound.clip.length / sound.pitch;
+		Player.Step($"wait {seconds - 0.05f}");
 		Assert.NotNull(Find("Bounce"));
-		Player.Step("wait 0.2");
+		Player.Step("wait 0.1");
 		Assert.Null(Find("Bounce"));
 	}
 
