@@ -59,9 +59,9 @@ internal sealed class GameInput : MonoBehaviour {
 	}
 	
 	bool RaycastFromInput() {
-		var dReyFromInput = InputCamera.ScreenPointToRay(GetInputPosition());
+		var rayFromInput = InputCamera.ScreenPointToRay(GetInputPosition());
 		// Physics.Raycast always writes inputHitInfo, leaving it empty on a miss.
-		return Physics.Raycast(dReyFromInput, out inputHitInfo, inputRaycastDistance, AcceptedLayers);
+		return Physics.Raycast(rayFromInput, out inputHitInfo, inputRaycastDistance, AcceptedLayers);
 	}
 	
 	Vector2 GetInputPosition() {
