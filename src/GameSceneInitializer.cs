@@ -131,8 +131,8 @@ internal sealed class GameSceneInitializer : MonoBehaviour {
 		
 		var leftColliderCollider = screenLeftColliderObject.GetComponent<BoxCollider>();
 		leftColliderCollider.size = sideBorderSize;
-		var RightColliderCollider = screenRightColliderObject.GetComponent<BoxCollider>();
-		RightColliderCollider.size = sideBorderSize;
+		var rightColliderCollider = screenRightColliderObject.GetComponent<BoxCollider>();
+		rightColliderCollider.size = sideBorderSize;
 		var topColliderCollider = screenTopColliderObject.GetComponent<BoxCollider>();
 		topColliderCollider.size = topBorderSize;
 		
